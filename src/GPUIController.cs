@@ -13,7 +13,7 @@ public class GPUIController : MonoBehaviour {
 
 	public GameObject pauseDialog, rateUsDialog, objectiveDialog, levelFailDialog, levelCompleteDialog, loadingScreenDialog, timeOverScreen, fuelEndedScreen;
 	public GameObject gameControls;
-	public GameObject timer, fuelBar, coinBar;
+	public GameObject timer, fuelBar, coinBar, dangerBar, damageBar;
 	private bool timerStart, dangerStart, damageStart, fuelStart, oneScreenTrue;
 	private float numOfSecs, numSecDeal;
 	private string levelFailType = "";
@@ -261,12 +261,14 @@ public class GPUIController : MonoBehaviour {
 	
 	public void showDangerBar()
 	{
-		
+		dangerBar.SetActive(true);
 	}
 	
 	public void initDangerBar(bool flag)
 	{
-		
+		// Child 0 of the danger bar is the warning, shown while the chase car is in the zone.
+		dangerStart = flag;
+		dangerBar.transform.GetChild(0).gameObject.SetActive(dangerStart);
 	}
 	
 	
@@ -344,12 +346,22 @@ public class GPUIController : MonoBehaviour {
 	
 	public void showDamageBar()
 	{
-		
+		damageBar.SetActive(true);
 	}
 	
 	public void initDamageBar()
 	{
-		
+		// The first call fills the bar, and each later one, a hit, takes a fifth off it.
+		Image damage = damageBar.transform.GetChild(0).gameObject.GetComponent<Image>();
+		if(damageStart == false)
+		{
+			damage.fillAmount = 1f;
+			damageStart = true;
+		}
+		else
+		{
+			damage.fillAmount -= 0.2f;
+		}
 	}
 	
 	
@@ -390,17 +402,20 @@ public class GPUIController : MonoBehaviour {
 	
 	public void ShowBustedScreen()
 	{
-		
+		levelFailType = "busted";
+		ShowLevelFailDialog();
 	}
 	
 	public void ShowCriminalEscapedScreen()
 	{
-		
+		levelFailType = "escaped";
+		ShowLevelFailDialog();
 	}
 	
 	public void ShowCriminalLostScreen()
 	{
-		
+		levelFailType = "lost";
+		ShowLevelFailDialog();
 	}
 	
 	IEnumerator HideScreen(GameObject screen)

@@ -44,11 +44,19 @@ public class SoundController : MonoBehaviour {
 	}
 
 	public void PlayGamePlayPolice(bool flag){
-		
+		if (flag) {
+			gamePlaySound_PoliceChase.Play ();
+		} else {
+			gamePlaySound_PoliceChase.Stop ();
+		}
 	}
 
 	public void PlayGamePlayCriminal(bool flag){
-
+		if (flag) {
+			gamePlaySound_CriminalChase.Play ();
+		} else {
+			gamePlaySound_CriminalChase.Stop ();
+		}
 	}
 
 	public void PlayButtonClick(){
