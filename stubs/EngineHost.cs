@@ -192,7 +192,7 @@ namespace UnityEngine
 		static void Describe(GameObject gameObject, string indent, StringBuilder text)
 		{
 			List<string> parts = new List<string> { indent + gameObject.name };
-			if (gameObject.transform.position.magnitude > 0)
+			if (gameObject.transform.localPosition.magnitude > 0)
 				parts.Add("at " + gameObject.transform.position);
 			if (gameObject.transform.rotation.forward.magnitude > 0)
 				parts.Add("aim " + gameObject.transform.rotation.forward);

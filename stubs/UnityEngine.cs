@@ -93,20 +93,19 @@ namespace UnityEngine
 	{
 		Transform parentTransform;
 		internal readonly List<Transform> children = new List<Transform>();
-		Vector3 localPosition;
+		internal Vector3 localPosition;
 		/// <summary>Not inherited by the children; LookAt sets it.</summary>
 		public Quaternion rotation;
 
+		/// <summary>Keeps the local position: a child set under a parent sits where the parent is.</summary>
 		public Transform parent
 		{
 			get => parentTransform;
 			set
 			{
-				Vector3 world = position;
 				parentTransform?.children.Remove(this);
 				parentTransform = value;
 				value?.children.Add(this);
-				position = world;
 			}
 		}
 
