@@ -6,6 +6,6 @@ using UnityEngine;
 public class LevelModel : MonoBehaviour {
 
 	public string levelText;
-	public int numOfCustomer = 1;
+	public int numOfCustomer;
 	public bool isCustomer, isSpy, isCriminal, isCop;
 }

@@ -295,15 +295,13 @@ public class JobTests : SceneTest
 	public void ChangeCameraAndBackMirror()
 	{
 		Play(1, "wait 1", "send Canvas ChangeCamera");
-		Assert.Equal(1, FindObjectOfRcc().cameraMode);
+		Assert.Equal(1, Find("RCC Camera").GetComponent<RCC_Camera>().cameraMode);
 
 		Do("send VehicleManager MakeBackCameraVisible true");
 		Assert.True(Shown("BackMirrorFrame") && Shown("BackCamera"));
 		Do("send VehicleManager MakeBackCameraVisible false");
 		Assert.False(Shown("BackMirrorFrame") || Shown("BackCamera"));
 	}
-
-	static RCC_Camera FindObjectOfRcc() => Find("RCC Camera").GetComponent<RCC_Camera>();
 
 	[Fact]
 	public void CoinBarShowsTheSavedCoins()
