@@ -88,7 +88,7 @@ public static class GameplayScene
 		GameObject pickup = Place(Make("Pickup", Make("Pickups", level)), -200f, 100f);
 		PointModel point = pickup.AddComponent<PointModel>();
 		point.inHurry = i % 5 == 1;
-		point.numSec = 20f;
+		point.numSec = point.inHurry ? 90f : 20f;
 		pickup.AddComponent<CharacterManagerController>();
 		pickup.AddComponent<Collider>();
 		Make("Customer", pickup, false);

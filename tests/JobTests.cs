@@ -104,9 +104,9 @@ public class JobTests : SceneTest
 	{
 		Play(2, "wait 1", Board, "wait 3", "wait 5.5");
 		Assert.True(Playing("inHurry"));
-		Assert.Equal("0:14", TextOf("TimerText"));
+		Assert.Equal("1:24", TextOf("TimerText"));
 
-		Do("wait 14.6");
+		Do("wait 84.6");
 		Assert.Equal("0:00", TextOf("TimerText"));
 		Assert.True(Shown("timeOverScreen"));
 		Assert.False(Shown("levelFailDialog"));
@@ -134,11 +134,11 @@ public class JobTests : SceneTest
 	}
 
 	[Theory]
-	[InlineData(1, "WatchVideoForFuel", "fuelBar", "Video Reward For Extra Fuel - 1")]
-	[InlineData(2, "WatchVideoForTime", "timer", "Video Reward For Extra Time - 2")]
-	public void WatchedRewardedVideoResumesTheRunWith15Seconds(int level, string offer, string bar, string logged)
+	[InlineData(1, "wait 20.5", "WatchVideoForFuel", "fuelBar", "Video Reward For Extra Fuel - 1")]
+	[InlineData(2, "wait 90.5", "WatchVideoForTime", "timer", "Video Reward For Extra Time - 2")]
+	public void WatchedRewardedVideoResumesTheRunWith15Seconds(int level, string failAfter, string offer, string bar, string logged)
 	{
-		Play(level, "wait 1", Board, "wait 3", "wait 20.5", "wait 2.1", "send Canvas " + offer);
+		Play(level, "wait 1", Board, "wait 3", failAfter, "wait 2.1", "send Canvas " + offer);
 		Assert.True(Shown("levelFailDialog"));
 
 		string printed = Do("watched");
@@ -170,6 +170,7 @@ public class JobTests : SceneTest
 	public void DangerZoneWarnsAndFiveSecondsInsideLetsTheSpyEscape()
 	{
 		Play(3, "wait 1", Board, "wait 3.1", "send DangerZone OnTriggerEnter TargetCar");
+		Assert.True(Playing("keepQuite") && Playing("gamePlaySound_CriminalChase"));
 		Assert.True(Shown("DangerWarning"));
 		Do("send DangerZone OnTriggerExit TargetCar");
 		Assert.False(Shown("DangerWarning"));

@@ -83,7 +83,7 @@ public class RuleTests : SceneTest
 	[Fact]
 	public void AfterAFailureTheDropOffIsIgnored()
 	{
-		Play(2, "wait 1", Board, "wait 3", "wait 20.1", Drop);
+		Play(2, "wait 1", Board, "wait 3", "wait 90.1", Drop);
 		Assert.True(Shown("timeOverScreen"));
 		Assert.False(Shown("levelCompleteDialog"));
 		Assert.Equal("1", TextOf("Coins"));
