@@ -40,6 +40,11 @@ public abstract class SceneTest
 	protected static string TextOf(string name) => Find(name).GetComponent<Text>().text;
 	protected static float Fill(string name) => Find(name).GetComponent<Image>().fillAmount;
 	protected static bool Playing(string sound) => Find(sound).GetComponent<AudioSource>().isPlaying;
+
+	/// <summary>The guide arrow (the taxi's child DD) faces that object.</summary>
+	protected static void AssertArrowAimsAt(string name) =>
+		Assert.Equal((Find(name).transform.position - Find("DD").transform.position).normalized.ToString(),
+			Find("DD").transform.rotation.forward.ToString());
 }
 
 public class JobTests : SceneTest
@@ -74,8 +79,7 @@ public class JobTests : SceneTest
 		Do("wait 2.1");
 		Assert.False(Shown("CriminalCutScene(Clone)") || Find("Taxi_1(Clone)").GetComponent<Rigidbody>().isKinematic);
 		Assert.True(Shown("Drop") && Shown("timer") && Shown("dangerBar") && Shown("damageBar"));
-		Assert.Equal((Find("Drop").transform.position - Find("DD").transform.position).normalized.ToString(),
-			Find("DD").transform.rotation.forward.ToString());
+		AssertArrowAimsAt("Drop");
 		Assert.True(Playing("goGoGo") && Playing("gamePlaySound_PoliceChase"));
 		Assert.False(Playing("gamePlaySound_Normal"));
 		RCC_AICarController police = Find("PoliceCar").GetComponent<RCC_AICarController>();
@@ -208,8 +212,7 @@ public class JobTests : SceneTest
 	public void GuideArrowAimsAtThePickupAndHidesWhileTheDotIsSeen()
 	{
 		Play(1, "wait 1");
-		Assert.Equal((Find("Pickup").transform.position - Find("DD").transform.position).normalized.ToString(),
-			Find("DD").transform.rotation.forward.ToString());
+		AssertArrowAimsAt("Pickup");
 
 		Do(Board, "wait 3.1", "send Dot OnBecameVisible");
 		Assert.False(Shown("DD"));
