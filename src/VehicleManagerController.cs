@@ -106,7 +106,7 @@ public class VehicleManagerController : MonoBehaviour {
 
 	void InstantiateOtherVehicle(GameObject otherVehicle){
 		Transform spawnPosition = currentLevel.transform.GetChild (3);
-		otherVehicleGO = otherVehicle as GameObject;
+		otherVehicleGO = Instantiate (otherVehicle)as GameObject;
 		otherVehicleGO.transform.position = spawnPosition.position;
 		otherVehicleGO.transform.rotation = spawnPosition.rotation;
 		RCC_AICarController rCC_AICarController = otherVehicleGO.GetComponent<RCC_AICarController> ();

@@ -82,7 +82,8 @@ public class JobTests : SceneTest
 		AssertArrowAimsAt("Drop");
 		Assert.True(Playing("goGoGo") && Playing("gamePlaySound_PoliceChase"));
 		Assert.False(Playing("gamePlaySound_Normal"));
-		RCC_AICarController police = Find("PoliceCar").GetComponent<RCC_AICarController>();
+		Assert.False(EngineHost.Named("PoliceCar").activeSelf);
+		RCC_AICarController police = Find("PoliceCar(Clone)").GetComponent<RCC_AICarController>();
 		Assert.Equal(Find("OtherSpawn").transform.position.ToString(), police.transform.position.ToString());
 		Assert.True(police.isTarget);
 		Assert.Same(Find("Taxi_1(Clone)"), police.carTarget);
@@ -160,7 +161,7 @@ public class JobTests : SceneTest
 	[Fact]
 	public void FifthHitBustsThePlayer()
 	{
-		string hit = "send Taxi_1(Clone) OnTriggerEnter PoliceCar";
+		string hit = "send Taxi_1(Clone) OnTriggerEnter PoliceCar(Clone)";
 		Play(4, "wait 1", Board, "wait 3.1", hit, hit, hit, hit);
 		Assert.InRange(Fill("DamageFill"), 0.19f, 0.21f);
 		Assert.False(Shown("levelFailDialog"));
@@ -173,13 +174,13 @@ public class JobTests : SceneTest
 	[Fact]
 	public void DangerZoneWarnsAndFiveSecondsInsideLetsTheSpyEscape()
 	{
-		Play(3, "wait 1", Board, "wait 3.1", "send DangerZone OnTriggerEnter TargetCar");
+		Play(3, "wait 1", Board, "wait 3.1", "send DangerZone OnTriggerEnter TargetCar(Clone)");
 		Assert.True(Playing("keepQuite") && Playing("gamePlaySound_CriminalChase"));
 		Assert.True(Shown("DangerWarning"));
-		Do("send DangerZone OnTriggerExit TargetCar");
+		Do("send DangerZone OnTriggerExit TargetCar(Clone)");
 		Assert.False(Shown("DangerWarning"));
 
-		Do("send DangerZone OnTriggerEnter TargetCar", "wait 4.9");
+		Do("send DangerZone OnTriggerEnter TargetCar(Clone)", "wait 4.9");
 		Assert.False(Shown("levelFailDialog"));
 		Do("wait 0.2");
 		Assert.True(Shown("levelFailDialog"));
@@ -189,11 +190,11 @@ public class JobTests : SceneTest
 	[Fact]
 	public void ChasedCarOutOfSightThreeSecondsIsLost()
 	{
-		Play(5, "wait 1", Board, "wait 3.1", "send SightZone OnTriggerExit TargetCar", "wait 2.9",
-			"send SightZone OnTriggerEnter TargetCar", "wait 1");
+		Play(5, "wait 1", Board, "wait 3.1", "send SightZone OnTriggerExit TargetCar(Clone)", "wait 2.9",
+			"send SightZone OnTriggerEnter TargetCar(Clone)", "wait 1");
 		Assert.False(Shown("levelFailDialog"));
 
-		Do("send SightZone OnTriggerExit TargetCar", "wait 3.1");
+		Do("send SightZone OnTriggerExit TargetCar(Clone)", "wait 3.1");
 		Assert.True(Shown("levelFailDialog"));
 	}
 

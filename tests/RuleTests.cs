@@ -4,8 +4,8 @@ using Xunit;
 
 public class RuleTests : SceneTest
 {
-	const string Hit = "send Taxi_1(Clone) OnTriggerEnter PoliceCar";
-	const string CopHit = "send Taxi_1(Clone) OnTriggerEnter TargetCar";
+	const string Hit = "send Taxi_1(Clone) OnTriggerEnter PoliceCar(Clone)";
+	const string CopHit = "send Taxi_1(Clone) OnTriggerEnter TargetCar(Clone)";
 
 	[Theory]
 	[InlineData(3, true)]
@@ -58,7 +58,7 @@ public class RuleTests : SceneTest
 		for (int entry = 1; entry <= 4; entry++)
 		{
 			Assert.False(Shown("levelFailDialog"));
-			Do("send DangerZone OnTriggerEnter TargetCar", "send DangerZone OnTriggerExit TargetCar");
+			Do("send DangerZone OnTriggerEnter TargetCar(Clone)", "send DangerZone OnTriggerExit TargetCar(Clone)");
 		}
 		Assert.True(Shown("levelFailDialog"));
 	}
@@ -75,7 +75,7 @@ public class RuleTests : SceneTest
 	[Fact]
 	public void AfterASuccessLateEventsAreIgnored()
 	{
-		Play(3, "wait 1", Board, "wait 3", "wait 20.1", "send DangerZone OnTriggerEnter TargetCar", "wait 5.1");
+		Play(3, "wait 1", Board, "wait 3", "wait 20.1", "send DangerZone OnTriggerEnter TargetCar(Clone)", "wait 5.1");
 		Assert.True(Shown("levelCompleteDialog"));
 		Assert.False(Shown("levelFailDialog"));
 	}
