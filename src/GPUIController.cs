@@ -181,8 +181,11 @@ public class GPUIController : MonoBehaviour {
 		SoundDelegate.Instance.LevelSuccessSound(true);
 		
 		// Unlocks the level after the one just played, capped at 20. For example, finishing level
-		// 7 stores 8.
-		PlayerPrefs.SetInt("LevelUnlocked", PlayerPrefs.GetInt("CurrentLevel", 1) + 1);
+		// 7 stores 8, unless a later level is already unlocked.
+		if(PlayerPrefs.GetInt("LevelUnlocked", 1) < PlayerPrefs.GetInt("CurrentLevel", 1) + 1)
+		{
+			PlayerPrefs.SetInt("LevelUnlocked", PlayerPrefs.GetInt("CurrentLevel", 1) + 1);
+		}
 		
 		if(PlayerPrefs.GetInt("LevelUnlocked", 1) > 20)
 		{

@@ -214,6 +214,16 @@ public class LevelController : MonoBehaviour {
 			customerReached = true;
 			GameDelegates.Instance.StopTimerAnim();
 		}
+		else
+		{
+			// Before the last customer, the drop-offs hide and the pickup for currentPoint shows.
+			levelDropingPoints.SetActive(false);
+			levelPickingPoints.SetActive(true);
+			for(int i = 0; i < levelPickingPoints.transform.childCount; i++)
+			{
+				levelPickingPoints.transform.GetChild(i).gameObject.SetActive(i == currentPoint);
+			}
+		}
 	}
 	
 	public void Through()

@@ -102,6 +102,25 @@ public class JobTests : SceneTest
 		float fuel = Fill("FuelFill");
 		Do("wait 2");
 		Assert.Equal(fuel, Fill("FuelFill"));
+
+		PlayerPrefs.SetInt("LevelUnlocked", 5);
+		Play(1, "wait 1", Board, "wait 3.1", Drop);
+		Assert.Equal(5, PlayerPrefs.GetInt("LevelUnlocked", 0));
+	}
+
+	[Fact]
+	public void OnATwoCustomerLevelTheFirstDropOffShowsTheNextPickup()
+	{
+		Program.Start(1, 1);
+		Find("Level 1").GetComponent<LevelModel>().numOfCustomer = 2;
+		GameObject.Instantiate(Find("Pickup")).transform.parent = Find("Pickups").transform;
+		GameObject.Instantiate(EngineHost.Named("Drop")).transform.parent = EngineHost.Named("Drops").transform;
+		Do("wait 1", Board, "wait 3.1", Drop);
+		Assert.False(Shown("Drop") || Shown("levelCompleteDialog"));
+		Assert.True(Shown("Pickup(Clone)"));
+
+		Do("send Pickup(Clone) OnTriggerEnter Taxi_1(Clone)", "wait 3.1", "send Drop(Clone) OnTriggerEnter Taxi_1(Clone)");
+		Assert.True(Shown("levelCompleteDialog"));
 	}
 
 	[Fact]
