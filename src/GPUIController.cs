@@ -487,11 +487,11 @@ public class GPUIController : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Grants 15 seconds without checking any flag.
+	/// Grants 15 seconds without checking any flag, and clears isTimeVideo.
 	/// </summary>
 	public void TimeVideoReward()
 	{
-		isTimeVideo = true;
+		isTimeVideo = false;
 		levelFailDialog.SetActive(false);
 		LevelDelegates.Instance.LevelRestartedAfterVideo();
 		showTimerBar(15f);
