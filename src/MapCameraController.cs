@@ -18,7 +18,7 @@ public class MapCameraController : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 
-		VehicleDelegates.Instance.VehicleHasSet += GameDelegates_Instance_VehicleSet;
+		VehicleDelegates.Instance.VehicleHasSet += VehicleSet;
 	}
 
 	// Update is called once per frame
@@ -72,9 +72,9 @@ public class MapCameraController : MonoBehaviour {
 	/// <summary>
 	/// Called when a vehicle is set; until then the camera stays at its fixed position.
 	/// </summary>
-	private void GameDelegates_Instance_VehicleSet(GameObject gameObject)
+	private void VehicleSet(GameObject vehicleGO)
 	{
-		target = gameObject.transform;
+		target = vehicleGO.transform;
 		hasTargetSet = true;
 	}
 }
