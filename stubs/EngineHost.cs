@@ -15,6 +15,8 @@ namespace UnityEngine
 	{
 		public const float FrameTime = 0.02f;
 		public static int loadedScene = -1;
+		/// <summary>Time.time kept in double; a wait falls due within half a frame, so it takes as many frames late in a run as early.</summary>
+		internal static double clock;
 		internal static readonly List<GameObject> objects = new List<GameObject>();
 		internal static readonly List<Component> components = new List<Component>();
 		internal static readonly List<Timer> timers = new List<Timer>();
@@ -27,7 +29,7 @@ namespace UnityEngine
 			public MonoBehaviour owner;
 			public string method;
 			public IEnumerator routine;
-			public float due;
+			public double due;
 		}
 
 		public static void RegisterScene(int index, Action build) => scenes[index] = build;
@@ -58,7 +60,7 @@ namespace UnityEngine
 		public static void Frame()
 		{
 			Time.deltaTime = FrameTime * Time.timeScale;
-			Time.time += Time.deltaTime;
+			Time.time = (float)(clock += Time.deltaTime);
 			foreach (MonoBehaviour behaviour in Behaviours().Where(b => !b.started))
 			{
 				behaviour.started = true;
@@ -67,7 +69,7 @@ namespace UnityEngine
 			}
 			foreach (MonoBehaviour behaviour in Behaviours().Where(b => b.started))
 				Call(behaviour, "Update");
-			foreach (Timer timer in timers.Where(t => t.due <= Time.time).ToArray())
+			foreach (Timer timer in timers.Where(t => t.due <= clock + Time.deltaTime / 2).ToArray())
 			{
 				timers.Remove(timer);
 				if (timer.routine == null)
@@ -122,7 +124,7 @@ namespace UnityEngine
 		internal static void Step(MonoBehaviour owner, IEnumerator routine) => Guard(() =>
 		{
 			if (routine.MoveNext())
-				timers.Add(new Timer { owner = owner, routine = routine, due = Time.time + ((routine.Current as WaitForSeconds)?.seconds ?? 0f) });
+				timers.Add(new Timer { owner = owner, routine = routine, due = clock + ((routine.Current as WaitForSeconds)?.seconds ?? 0f) });
 		});
 
 		static void Wake(MonoBehaviour behaviour)

@@ -131,7 +131,7 @@ namespace UnityEngine
 		internal bool awake, started;
 
 		public void Invoke(string methodName, float time) =>
-			EngineHost.timers.Add(new EngineHost.Timer { owner = this, method = methodName, due = Time.time + time });
+			EngineHost.timers.Add(new EngineHost.Timer { owner = this, method = methodName, due = EngineHost.clock + time });
 
 		public void CancelInvoke(string methodName) =>
 			EngineHost.timers.RemoveAll(t => t.owner == this && t.method == methodName);
