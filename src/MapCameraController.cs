@@ -64,8 +64,7 @@ public class MapCameraController : MonoBehaviour {
 		// Update Camera Component 
 		Camera camComponent = gameObject.GetComponent<Camera> ();
 		camComponent.orthographicSize = orthSize;
-		Rect camRect = new Rect (rectX, rectY, rectWidth, rectHeight);
-		camComponent.rect = camRect;
+		camComponent.rect = new Rect (rectX, rectY, rectWidth, rectHeight);
 
 	}
 
