@@ -16,7 +16,7 @@ public class LevelController : MonoBehaviour {
 	PointModel currentPointModel;
 	bool customerReached;
 	bool timeOver;
-	string customerTrailForAnim = "";
+	string customerTypeForAnim = "";
 	
 	void Start() 
 	{
@@ -91,31 +91,31 @@ public class LevelController : MonoBehaviour {
 			
 			if(number == 1)
 			{
-				customerTrailForAnim = "boy";
+				customerTypeForAnim = "boy";
 			}
 			else if(number == 2)
 			{
-				customerTrailForAnim = "girl";
+				customerTypeForAnim = "girl";
 			}
 			else
 			{
-				customerTrailForAnim = "lady";
+				customerTypeForAnim = "lady";
 			}
 		}
 		else if(currentLevelModel.isSpy)
 		{
-			customerTrailForAnim = "spy";
+			customerTypeForAnim = "spy";
 		}
 		else if(currentLevelModel.isCriminal)
 		{
-			customerTrailForAnim = "criminal";
+			customerTypeForAnim = "criminal";
 		}
 		else if(currentLevelModel.isCop)
 		{
-			customerTrailForAnim = "cop";
+			customerTypeForAnim = "cop";
 		}
 		
-		VehicleDelegates.Instance.PlayCutScene(customerTrailForAnim, true);
+		VehicleDelegates.Instance.PlayCutScene(customerTypeForAnim, true);
 	}
 	
 	public void customerInTaxi()
