@@ -92,7 +92,8 @@ public class GPUIController : MonoBehaviour {
 		{
 			// Timer and fuel bar share numOfSecs and numSecDeal. customerInTaxi starts only one of
 			// them per drop-off, so they never run at once there.
-			numSecDeal = (numOfSecs -= Time.deltaTime);
+			numOfSecs -= Time.deltaTime;
+			numSecDeal = numOfSecs;
 			
 			if(numSecDeal <= 0)
 			{
