@@ -6,7 +6,7 @@ public class LaunchScene : MonoBehaviour {
 
 	private AsyncOperation async;
 	public Image pic1, pic2;
-	int i = 0;
+	int flashCount = 0;
 	float time = 0.2f;
 
 	void Start () {
@@ -25,8 +25,8 @@ public class LaunchScene : MonoBehaviour {
 			pic1.enabled = false;
 			pic2.enabled = true;
 			yield return new WaitForSeconds (time);
-			i++;
-			if (i == 5) {
+			flashCount++;
+			if (flashCount == 5) {
 				StartCoroutine (LoadSceneRequest ());
 			}
 		}
